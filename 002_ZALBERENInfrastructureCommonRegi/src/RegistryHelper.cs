@@ -2,7 +2,6 @@ using System;
 using Microsoft.Win32;
 using ZALBEREN.ProfileUtilities;
 using System.Windows.Forms;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 namespace ZALBEREN.Infrastructure.Common.RegistryUtils
 {
