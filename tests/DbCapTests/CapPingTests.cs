@@ -67,6 +67,7 @@ namespace DbCapTests
             finally
             {
                 objold.Close();
+                m_server.Reset();
             }
         }
     }

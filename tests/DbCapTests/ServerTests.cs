@@ -58,6 +58,17 @@ namespace DbCapTests
             return session;
         }
 
+        /// <summary>
+        /// Back to the shipped data and the start options, for tests that need the stand-in as
+        /// started.
+        /// </summary>
+        public void Reset()
+        {
+            CaptureData.Load(DataFile);
+            CaptureData.Version = 111;
+            CaptureData.UseDbase = true;
+        }
+
         public void Dispose()
         {
             Host.Close();

@@ -7,8 +7,4 @@ using DbCapCommon;
 
 namespace DbCapAdmin
 {
-    /// <summary>
-    /// Raised with the input form whose server value changed.
-    /// </summary>
-    public delegate void Server_ValueChanged(frmInput srmServer);
 }

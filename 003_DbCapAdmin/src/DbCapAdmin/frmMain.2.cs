@@ -12,6 +12,8 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 
+using admField = DbCapAdmin.FieldData;
+using admQueueEntry = DbCapAdmin.QueueEntryData;
 namespace DbCapAdmin
 {
     public partial class frmMain : BaseForm

@@ -13,6 +13,12 @@ using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
 
+using admDocument = DbCapAdmin.DocumentData;
+using admField = DbCapAdmin.FieldData;
+using admProfile = DbCapAdmin.ProfileData;
+using admQueueEntry = DbCapAdmin.QueueEntryData;
+using admTag = DbCapAdmin.TagData;
+using admdbcStateData = DbCapAdmin.dbcStateData;
 namespace DbCapAdmin
 {
 	/// <summary>

@@ -10,7 +10,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using V1Common;
-using V1Common.views;
 using V1Registry;
 using ZALBEREN.Globalization;
 using ZALBEREN.CustomControls;
@@ -19,6 +18,9 @@ using DbCapCommon;
 using SkinSoft.VisualStyler;
 using System.Security;
 
+using admField = DbCapAdmin.FieldData;
+using admQueueEntry = DbCapAdmin.QueueEntryData;
+using admTag = DbCapAdmin.TagData;
 namespace DbCapAdmin {
 	public partial class frmMain : BaseForm {
 

@@ -35,6 +35,7 @@ namespace DbCapAdmin
             , ADMIN_RESET
             , ADMIN_DELETE
             , ADMIN_ALL
+            , ADMIN_REIDENTIFY
         }
         /// <summary>
         /// Values are explicit, so members can be reordered without changing their numbers.

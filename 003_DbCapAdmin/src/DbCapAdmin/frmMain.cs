@@ -19,9 +19,11 @@ using Infragistics.Win.UltraWinStatusBar;
 using DbCapCommon;
 using DbLoginLib;
 
+using admQueue = DbCapAdmin.Queue;
+using admQueueEntry = DbCapAdmin.QueueEntryData;
 namespace DbCapAdmin
 {
-    public partial class frmMain : V1BaseLibrary.BaseForm
+    public partial class frmMain : BaseForm
     {
         private bool DisplayProfileEnvironment()
         {
@@ -242,8 +244,8 @@ namespace DbCapAdmin
 
             // force initial selected node Queue/In progress
             tvQueue.ActiveNode = null;
-            tvQueue.ActiveNode = tvQueue.Nodes["ROOT"].Nodes[Enum.GetName(typeof(nodeTypes), nodeTypes.inprogress)];
-            m_selectedNodeTag = Enum.GetName(typeof(nodeTypes), nodeTypes.inprogress);
+            tvQueue.ActiveNode = tvQueue.Nodes["ROOT"].Nodes[Enum.GetName(typeof(nodeTypes), nodeTypes.TO_BE_CHECKED)];
+            m_selectedNodeTag = Enum.GetName(typeof(nodeTypes), nodeTypes.TO_BE_CHECKED);
             m_selectedNode = tvQueue.ActiveNode;
             m_runningLanguage = m_dblilogon.GetCurLanguage(m_runningEvn);
             m_username = m_dblilogon.GetUserName();
@@ -304,8 +306,8 @@ namespace DbCapAdmin
 
             // force initial selected node Queue/In progress
             tvQueue.ActiveNode = null;
-            tvQueue.ActiveNode = tvQueue.Nodes["ROOT"].Nodes[Enum.GetName(typeof(nodeTypes), nodeTypes.inprogress)];
-            m_selectedNodeTag = Enum.GetName(typeof(nodeTypes), nodeTypes.inprogress);
+            tvQueue.ActiveNode = tvQueue.Nodes["ROOT"].Nodes[Enum.GetName(typeof(nodeTypes), nodeTypes.TO_BE_CHECKED)];
+            m_selectedNodeTag = Enum.GetName(typeof(nodeTypes), nodeTypes.TO_BE_CHECKED);
             m_selectedNode = tvQueue.ActiveNode;
             RefreshData();
         }
@@ -485,8 +487,8 @@ namespace DbCapAdmin
             if (brecon)
             {
                 RefreshData();
-                tvQueue.ActiveNode = tvQueue.Nodes["ROOT"].Nodes[Enum.GetName(typeof(nodeTypes), nodeTypes.inprogress)];
-                m_selectedNodeTag = Enum.GetName(typeof(nodeTypes), nodeTypes.inprogress);
+                tvQueue.ActiveNode = tvQueue.Nodes["ROOT"].Nodes[Enum.GetName(typeof(nodeTypes), nodeTypes.TO_BE_CHECKED)];
+                m_selectedNodeTag = Enum.GetName(typeof(nodeTypes), nodeTypes.TO_BE_CHECKED);
                 m_bServerReconnectFailed = false;
                 frmServer.Close();
             }

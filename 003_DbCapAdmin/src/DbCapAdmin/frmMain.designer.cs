@@ -227,8 +227,10 @@ namespace DbCapAdmin
 				// 
 				this.sbMain.Location = new System.Drawing.Point(0, 516);
 				this.sbMain.Name = "sbMain";
+				ultraStatusPanel1.Key = "environment";
 				ultraStatusPanel1.SizingMode = Infragistics.Win.UltraWinStatusBar.PanelSizingMode.Automatic;
 				ultraStatusPanel2.SizingMode = Infragistics.Win.UltraWinStatusBar.PanelSizingMode.Automatic;
+				ultraStatusPanel3.Key = "documentCount";
 				ultraStatusPanel3.SizingMode = Infragistics.Win.UltraWinStatusBar.PanelSizingMode.Automatic;
 				this.sbMain.Panels.AddRange(new Infragistics.Win.UltraWinStatusBar.UltraStatusPanel[] {
             ultraStatusPanel1,

@@ -16,6 +16,8 @@ using DbLoginLib;
 using System.Threading;
 using System.ServiceModel;
 
+using admProfile = DbCapAdmin.ProfileData;
+using admQueueEntry = DbCapAdmin.QueueEntryData;
 namespace DbCapAdmin
 {
     public partial class frmMain : BaseForm

@@ -75,6 +75,9 @@ namespace V1Common
                     }
                 }
 
+                // Mono keeps the application settings read-only: the paths are then not recorded.
+                try
+                {
                 if (loadFavIcon)
                 {
                     ConfigurationManager.AppSettings.Set("ApplicationIcon", Path.Combine(stylePath, "favicon.ico"));
@@ -82,6 +85,10 @@ namespace V1Common
 
                 // The logo path is set even when masterlogo.jpg does not exist.
                 ConfigurationManager.AppSettings.Set("BranchLogo", Path.Combine(stylePath, "masterlogo.jpg"));
+                }
+                catch (NotSupportedException)
+                {
+                }
             }
             // Returns false on every path, whether or not styling was applied.
             return false;
