@@ -3,7 +3,6 @@
 // are their plain Windows Forms counterparts, and the status bar is a StatusStrip whose panels are
 // status labels. Written from the callers in this code base, not from the vendor's library.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -127,7 +126,7 @@ namespace Infragistics.Win.UltraWinStatusBar
         public PanelSizingMode SizingMode { get; set; }
     }
 
-    public class StatusPanelsCollection : IEnumerable<UltraStatusPanel>
+    public class StatusPanelsCollection
     {
         private readonly UltraStatusBar bar;
         private readonly List<UltraStatusPanel> panels = new List<UltraStatusPanel>();
@@ -157,16 +156,6 @@ namespace Infragistics.Win.UltraWinStatusBar
                 panels.Add(panel);
                 bar.Items.Add(panel.Label);
             }
-        }
-
-        public IEnumerator<UltraStatusPanel> GetEnumerator()
-        {
-            return panels.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

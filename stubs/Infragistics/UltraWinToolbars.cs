@@ -153,6 +153,7 @@ namespace Infragistics.Win.UltraWinToolbars
             if (built)
                 return;
             built = true;
+            Form form = DockWithinContainer as Form;
             // Rows are stacked from the top: the bars are added last row first, since a docked
             // control added later sits further out.
             IEnumerable<UltraToolbar> bars = Toolbars.Where(b => b.Visible && b.DockedPosition != DockedPosition.Floating)
@@ -171,11 +172,9 @@ namespace Infragistics.Win.UltraWinToolbars
                     area.Controls.Add(strip);
                 else if (DockWithinContainer != null)
                     DockWithinContainer.Controls.Add(strip);
-                Form hostForm = DockWithinContainer as Form;
-                if (bar.IsMainMenuBar && hostForm != null)
-                    hostForm.MainMenuStrip = (MenuStrip)strip;
+                if (bar.IsMainMenuBar && form != null)
+                    form.MainMenuStrip = (MenuStrip)strip;
             }
-            Form form = DockWithinContainer as Form;
             if (form != null)
             {
                 form.KeyPreview = true;

@@ -3,7 +3,6 @@
 // maps onto Windows Forms colours, bold font and content alignment; the style manager has no
 // style library to apply. Written from the callers in this code base, not from the vendor's library.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -158,7 +157,7 @@ namespace Infragistics.Win
         }
     }
 
-    public class ValueListItemsCollection : IEnumerable
+    public class ValueListItemsCollection
     {
         private readonly ValueList owner;
         private readonly List<object> items = new List<object>();
@@ -185,11 +184,6 @@ namespace Infragistics.Win
         {
             items.Clear();
             owner.OnChanged();
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
