@@ -1,5 +1,7 @@
 // Stand-in for DbLoginLib, the client of the product's sign-in service.
-// Lists the user's environments (current and default marked); OK raises changeEnvironment.
+// Lists the user's environments (current and default marked); OK raises changeEnvironment once
+// the dialog is gone, so that a main window the new session closes can close (Mono ignores Close
+// on a window while a modal dialog is up).
 // Keys read: UserName, CurrEnv, DefaultEnv, AppName.
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +36,7 @@ namespace DbLoginLib
             }
             DialogLayout.Row(this, "Environment:", lstEnvironments);
             DialogLayout.Buttons(this, true);
-            FormClosing += delegate
+            HandleDestroyed += delegate
             {
                 if (DialogResult == DialogResult.OK && lstEnvironments.SelectedIndex >= 0 && changeEnvironment != null)
                     changeEnvironment(m_names[lstEnvironments.SelectedIndex]);
