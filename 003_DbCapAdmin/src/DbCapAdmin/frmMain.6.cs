@@ -391,14 +391,15 @@ namespace DbCapAdmin
         }
 
         /// <summary>
-        /// Hide, not Close, keeps the instance alive so the caller can read the properties.
-        /// Settings are copied before the flag is raised.
+        /// Closing a dialog shown modally hides it without disposing it, so the caller can still
+        /// read the properties (Mono leaves the main window disabled when a modal dialog only
+        /// hides). Settings are copied before the flag is raised.
         /// </summary>
         private void btnOK_Click(object sender, System.EventArgs e)
         {
             UpdateSettings();
             m_okclicked = true;
-            Hide();            
+            Close();
         }
 
         /// <summary>
