@@ -740,9 +740,9 @@ namespace DbCapAdmin
 
                 m_okClicked = true;
 
-                // The form is hidden and the values are stored before handlers run, so handlers
+                // The dialog is ended and the values are stored before handlers run, so handlers
                 // see the new ServerName and ServerPort.
-                Hide();
+                DialogResult = DialogResult.OK;
                 
                 if (f != null)
                     f(this);
