@@ -72,8 +72,9 @@ namespace DbCapServer
         }
 
         /// <summary>
-        /// One document by id (and slot when slot is not negative): unknown, moved or locked
-        /// documents are refused, otherwise the action decides.
+        /// One document by id (and slot when slot is positive: documents the client read from
+        /// the database carry no slot, 0): unknown, moved or locked documents are refused,
+        /// otherwise the action decides.
         /// </summary>
         private bool RunOne(int docid, int slot, DocAction action, out string[] lockedvalues, out string message)
         {
@@ -87,7 +88,7 @@ namespace DbCapServer
                     message = "Document " + docid + " is not in the queue";
                     return false;
                 }
-                if (slot >= 0 && d.Slot != slot)
+                if (slot > 0 && d.Slot != slot)
                 {
                     message = "Document " + docid + " is not in slot " + slot;
                     return false;
