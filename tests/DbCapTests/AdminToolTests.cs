@@ -302,11 +302,15 @@ namespace DbCapTests
 
         /// <summary>
         /// The grid keeps its layout in a file named after the entry assembly, which xunit's
-        /// AppDomain lacks: UltraGridCustomTests gives it one.
+        /// AppDomain lacks: the empty program of UltraGridCustomTests, started here, gives it one.
         /// </summary>
         private static string LayoutFile()
         {
-            typeof(UltraGridCustomTests).GetField("EntryAssemblyName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            if (Assembly.GetEntryAssembly() == null)
+            {
+                AppDomain.CurrentDomain.ExecuteAssembly(((Lazy<string>)typeof(UltraGridCustomTests)
+                    .GetField("EmptyProgram", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Value);
+            }
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ElviRa",
                 Assembly.GetEntryAssembly().GetName().Name, "frmMain.gvQueue.xml");
         }
