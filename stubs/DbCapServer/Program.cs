@@ -101,6 +101,7 @@ namespace DbCapServer
             binding.ReaderQuotas.MaxArrayLength = 100000000;
             binding.ReaderQuotas.MaxStringContentLength = 100000000;
             binding.ReaderQuotas.MaxBytesPerRead = 100000000;
+            binding.MaxConnections = 1000;
             return binding;
         }
 
@@ -114,6 +115,13 @@ namespace DbCapServer
             CaptureData.UseDbase = usedbase;
 
             ServiceHost host = new ServiceHost(typeof(CaptureService));
+            // Every client window keeps its session open; Mono's default limits would let the
+            // eleventh wait for ever.
+            System.ServiceModel.Description.ServiceThrottlingBehavior throttle = new System.ServiceModel.Description.ServiceThrottlingBehavior();
+            throttle.MaxConcurrentSessions = 1000;
+            throttle.MaxConcurrentInstances = 1000;
+            throttle.MaxConcurrentCalls = 100;
+            host.Description.Behaviors.Add(throttle);
             host.AddServiceEndpoint(typeof(IWCFClient), Binding(), "net.tcp://localhost:" + port + "/" + Alias);
             host.AddServiceEndpoint(typeof(IWCFFileTransfer), Binding(), "net.tcp://localhost:" + (port + 1) + "/" + Alias);
             host.Open();
