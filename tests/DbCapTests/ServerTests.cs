@@ -20,6 +20,10 @@ namespace DbCapTests
         public ServiceHost Host;
         public int Port;
         public string DataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DbCapServer.xml");
+        // Sessions stay referenced while the stand-in serves: one the collector finalizes closes
+        // its connection at a random moment, and Mono's net.tcp listener loses a connection that
+        // it accepts while it drops a closing one.
+        private List<object> m_sessions = new List<object>();
 
         public ServerFixture()
         {
@@ -55,6 +59,7 @@ namespace DbCapTests
             string err = "";
             Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, Port, ref version, ref err), err);
             Assert.Equal(111, version);
+            m_sessions.Add(session);
             return session;
         }
 
