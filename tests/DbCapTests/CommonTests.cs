@@ -103,6 +103,7 @@ namespace DbCapTests
             objtype.DisplayName = "VAT number";
             objtype.Country = "GB";
             objtype.SearchStrings.Add("VAT Reg");
+            objtype.FloatingDistanceConst = 250;
             objtypes.TemplateDetecTypes.Add(objtype);
             objtypes.DiscardIndentifiers.Add("Page");
             Assert.True(objtypes.Write(strfile, ref strerrmsg), strerrmsg);
@@ -113,6 +114,7 @@ namespace DbCapTests
             Assert.NotNull(objfound);
             Assert.Equal("VAT number", objfound.DisplayName);
             Assert.Equal("GB", objfound.Country);
+            Assert.Equal(250, objfound.FloatingDistanceConst);
             Assert.Equal(new List<string> { "VAT Reg" }, objfound.SearchStrings);
             Assert.Equal("Page", objread.DiscardIndentifiers[0]);
             Assert.False(objread.Read("", ref strerrmsg));

@@ -122,6 +122,7 @@ namespace CapPing
                 if (!bSuccess)
                 {
                     Console.WriteLine(strerrmsg);
+                    Disconnect(wcfcommandservice, userdata);
                     return;
                 }
                 Console.WriteLine(String.Format(" Time taken {0}ms, Approx Speed {1}", timer.ElapsedMilliseconds.ToString(), GetSpeed(numbytes, timer)));
@@ -131,10 +132,11 @@ namespace CapPing
                 timer.Start();
                 resultdata = ClientIf.TryDiagGetData(userdata, numbytes, ref strerrmsg);
                 timer.Stop();
-                // A null result marks failure. The program then exits without calling Disconnect.
+                // A null result marks failure. The program then disconnects and exits.
                 if (resultdata == null)
                 {
                     Console.WriteLine(strerrmsg);
+                    Disconnect(wcfcommandservice, userdata);
                     return;
                 }
                 Console.WriteLine(String.Format(" Time taken {0}ms, Approx Speed {1}", timer.ElapsedMilliseconds.ToString(), GetSpeed(numbytes, timer)));
@@ -168,7 +170,7 @@ namespace CapPing
                 // Uses ticks divided by the Stopwatch frequency, so the value is in seconds
                 // despite the variable name.
                 numMilliseconds = timer.ElapsedTicks / (double)Stopwatch.Frequency;
-                numseconds = (numbytes * 8) / numMilliseconds;
+                numseconds = (numbytes * 8.0) / numMilliseconds;
                 num = Math.Round((numseconds / 1024000),2);
                 result = num.ToString() + "mps";
             }

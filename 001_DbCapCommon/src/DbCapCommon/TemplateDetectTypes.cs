@@ -65,6 +65,8 @@ namespace DbCapCommon
             if (objtemplatedetecttype.Locate != 0)
                 sw.WriteLine("Locate:" + objtemplatedetecttype.Locate);
 
+            sw.WriteLine("DistanceConst:" + objtemplatedetecttype.FloatingDistanceConst);
+
             // Country is omitted for type 256 and for the REG format.
             if (objtemplatedetecttype.TemplateType != "256" && objtemplatedetecttype.Format.ToUpper() != "REG")
                 sw.WriteLine("Country:" + objtemplatedetecttype.Country);
