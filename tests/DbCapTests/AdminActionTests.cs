@@ -286,6 +286,17 @@ namespace DbCapTests
                 Assert.Equal("1001,1002,1003,1014,1016,1017", Rows(w));
                 string reason = version >= 109 ? "Not an invoice" : "Blank page";
                 Assert.Equal(new[] { "1012: " + reason, "1018: " + reason }, CaptureData.DeleteLog.OrderBy(s => s));
+
+                // From 111 a document changed on the server is refused; the locked one before it
+                // stays in the list.
+                if (version >= 111)
+                {
+                    CaptureData.FindDoc(1016).State = 3;
+                    Select(w, 1014, 1016);
+                    Tool(w, "cmiDelete");
+                    Assert.StartsWith("Delete|1014: ", w.Seen.Last());
+                    Assert.EndsWith("\r\n1016: Request rejected. Document has already been processed.", w.Seen.Last());
+                }
             }
         }
 

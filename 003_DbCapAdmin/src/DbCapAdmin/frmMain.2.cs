@@ -78,8 +78,6 @@ namespace DbCapAdmin
                 // since the queue was loaded; older servers skip the check and always proceed.
                 if (m_serverVersion >= 111)
                 {
-                    // The cursor is reset only when the queue entry is found; a missing entry
-                    // leaves the wait cursor showing until a later call changes it.
                     this.Cursor = Cursors.WaitCursor;
                     admQueueEntry objqeo = m_queue.FindQueueEntry(ndocid);
                     if (objqeo != null)
@@ -90,8 +88,8 @@ namespace DbCapAdmin
                         // entry is not in the cached queue, doit stays false and the document is
                         // reported as already processed.
                         doit = !ClientIf.TryGetDocumentChangeFlag(m_remoteClient, ndocid, objqeo.DBCState, objqeo.Reject,ref error);
-                        this.Cursor = Cursors.Default;
                     }
+                    this.Cursor = Cursors.Default;
                 }
                 else
                 {
@@ -104,16 +102,11 @@ namespace DbCapAdmin
                     // objlockedout is cast to string[], so the client call must fill it with a
                     // string array (or leave it null) whenever it fails.
                     if (!bsuccess) strlckerr = LockedOutMessage(ndocid, (string[])objlockedout, locked);
-                    // The wait cursor is cleared only on the path that reaches the server call;
-                    // the rejected path leaves it as set.
                     WaitCursorEnabled(false);
                 }
                 else
                 {
-                    // This passes a fixed rejection text as the accumulated error string, so
-                    // errors gathered for earlier rows are dropped and only this row's message
-                    // remains.
-                    strerr = ErrorConcatenate(ndocid.ToString(), nerrcc, "Invalid data passed", "Request rejected. Document has already been processed.");
+                    strerr = ErrorConcatenate(ndocid.ToString(), nerrcc, "Request rejected. Document has already been processed.", strerr);
                     nerrcc++;
                     continue;
                 }
@@ -131,7 +124,7 @@ namespace DbCapAdmin
                 Application.DoEvents();
                 if (objprg.bCancelled) break;
             }
-            objprg.Hide();
+            objprg.Close();
             // The grid is refreshed even after a cancel or errors, so it shows whatever state the
             // server reached.
             RefreshData();
@@ -216,8 +209,8 @@ namespace DbCapAdmin
                         {
                             string error = "";
                             doit = !ClientIf.TryGetDocumentChangeFlag(m_remoteClient, ndocid, objqeo.DBCState, objqeo.Reject, ref error);
-                            this.Cursor = Cursors.Default;
                         }
+                        this.Cursor = Cursors.Default;
                     }
                     else
                     {
@@ -235,9 +228,7 @@ namespace DbCapAdmin
                     }
                     else
                     {
-                        // As with re-identify, this replaces the accumulated errors with a single
-                        // rejection message.
-                        strerr = ErrorConcatenate(ndocid.ToString(), nerrcc, "Invalid data passed", "Request rejected. Document has already been processed.");
+                        strerr = ErrorConcatenate(ndocid.ToString(), nerrcc, "Request rejected. Document has already been processed.", strerr);
                         nerrcc++;
                         continue;
                     }
@@ -259,7 +250,7 @@ namespace DbCapAdmin
                 Application.DoEvents();
                 if (objprg.bCancelled) break;
             }
-            objprg.Hide();
+            objprg.Close();
             RefreshData();
             if (nerrcc > 0) WarningAlert(ZALBEREN.Globalization.MessageFactory.GetString("Prompt_Validate"), strerr);
         }
@@ -402,8 +393,8 @@ namespace DbCapAdmin
             objfrm.ServerVersion = m_serverVersion;
             objfrm.RemoteClient = m_remoteClient;
             objfrm.ShowDialog();
-            // Close after ShowDialog releases the modal form once the user dismisses it.
-            objfrm.Close();
+            // Dispose after ShowDialog releases the modal form once the user dismisses it.
+            objfrm.Dispose();
         }
 
         private void HelpAbout()
@@ -528,13 +519,16 @@ namespace DbCapAdmin
             TryShellProcess(ZALBEREN.Globalization.MessageFactory.GetString("OpenNextPrompt_Title"), sdbcappath, sparams);
         }
         
-        public void ShellProcess(string filename)
+        public bool ShellProcess(string filename)
         {
        
             try
             {
                 using (Process p = Process.Start(filename))
                 {
+                    // A viewer already running takes the file without a new process, so there is
+                    // nothing to wait for and the file is left for it.
+                    if (p == null) return false;
                     // This blocks the UI thread until the viewer exits, so the temporary PDF is
                     // not deleted while it is still open.
                     p.WaitForExit();
@@ -544,7 +538,7 @@ namespace DbCapAdmin
             {
                 MessageBox.Show("There is no assosciated viewer available to display unpacked document", "View Unpacked Media", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
-
+            return true;
         }
 
         private void ViewUnpackedDocument(admQueueEntry objqeo)
@@ -562,11 +556,10 @@ namespace DbCapAdmin
             // Page 1 is downloaded as <DocId>.PDF, for example 1234.PDF for document 1234.
             if (!FileTransfer.DownloadPage(m_filetransfer, objqeo.DocId.ToString(), 1, field1, field3, ref strerr)) { ErrorAlert("View Unpacked Media", strerr); return;}
 
-            ShellProcess(field3);
-
             // The file is deleted after the viewer closes, or straight away if launching failed,
             // because ShellProcess catches the error.
-            FileHandler.DeleteFile(field3);
+            if (ShellProcess(field3))
+                FileHandler.DeleteFile(field3);
         }
         private void ViewSelectedDocument(bool showNext)
         {

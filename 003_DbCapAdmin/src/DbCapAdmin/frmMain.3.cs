@@ -113,8 +113,8 @@ namespace DbCapAdmin
 
 							// do not delete this document if the changed flag has been set. document will instead fail
 							delete_allowed = !ClientIf.TryGetDocumentChangeFlag(m_remoteClient, id, qe.DBCState, qe.Reject, ref changedflag);
-							Cursor = Cursors.Default;
 						}
+						Cursor = Cursors.Default;
 					}
 					else
 					{
@@ -134,7 +134,7 @@ namespace DbCapAdmin
 					}
 					else
 					{
-						errlist = ErrorConcatenate(id.ToString(), count, "Invalid data passed", "Request rejected. Document has already been processed.");
+						errlist = ErrorConcatenate(id.ToString(), count, "Request rejected. Document has already been processed.", errlist);
 						count++;
 						continue;
 					}
@@ -179,7 +179,7 @@ namespace DbCapAdmin
 
 			// Refresh even after a cancel or partial failure, so the grid shows what was actually
 			// deleted.
-			frm.Hide();
+			frm.Close();
 
 			// update screen
 			RefreshData();
@@ -732,8 +732,7 @@ namespace DbCapAdmin
 
 					if (m_serverVersion >= 108)			
 					{
-						if (int.TryParse(objqeo.TemplateType, out TemplateType))
-							templatetype = TemplateType;
+						templatetype = int.TryParse(objqeo.TemplateType, out TemplateType) ? TemplateType : 0;
 						// A template type of 256 shows the primary text, and any other positive
 						// type shows the template identifier.
 						if (templatetype == 256)
@@ -745,8 +744,7 @@ namespace DbCapAdmin
 
 						if (templatetype == 256 || templatetype > 0)
 						{
-							if (int.TryParse(objqeo.TemplateSubType, out TemplateSubType))
-								templatesubtype = TemplateSubType;
+							templatesubtype = int.TryParse(objqeo.TemplateSubType, out TemplateSubType) ? TemplateSubType : 0;
 							if (templatesubtype > 0)
 								dataRow["Secondary_Template_Refs"] = objqeo.SecondaryText;
 							else

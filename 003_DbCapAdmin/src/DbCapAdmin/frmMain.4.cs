@@ -625,9 +625,9 @@ namespace DbCapAdmin {
 				Infragistics.Win.UltraWinGrid.UltraGridRow row =
 					element.GetContext(typeof(Infragistics.Win.UltraWinGrid.UltraGridRow)) as Infragistics.Win.UltraWinGrid.UltraGridRow;
 				if (row != null && row.IsDataRow) {
-					// A right-click moves a single selection to the clicked row. A multi-row
-					// selection is kept, so the context menu acts on all of its rows.
-					if (gvQueue.Selected.Rows.Count == 1) {
+					// A right-click moves a single selection, or none, to the clicked row. A
+					// multi-row selection is kept, so the context menu acts on all of its rows.
+					if (gvQueue.Selected.Rows.Count <= 1) {
 						gvQueue.Selected.Rows.Clear();
 						row.Selected = true;
 						row.Activate();

@@ -617,8 +617,8 @@ namespace DbCapAdmin
                         {
                             string strerrmessage = "";
                             bprocess = !ClientIf.TryGetDocumentChangeFlag(m_remoteClient, ndocid, adqeo.DBCState, adqeo.Reject, ref strerrmessage);
-                            Cursor = Cursors.Default;
                         }
+                        Cursor = Cursors.Default;
                     }
                     else
                         bprocess = true;
@@ -659,7 +659,7 @@ namespace DbCapAdmin
                 if (prog.bCancelled)
                     break;
             }
-            prog.Hide();
+            prog.Close();
 
             // refresh server data or it will try to re-process them
             RefreshData();
@@ -803,8 +803,8 @@ namespace DbCapAdmin
                         {
                             string strerrmessage = "";
                             bprocess = !ClientIf.TryGetDocumentChangeFlag(m_remoteClient, ndocid, adqeo.DBCState, adqeo.Reject, ref strerrmessage);
-                            Cursor = Cursors.Default;
                         }
+                        Cursor = Cursors.Default;
                     }
                     else
                         bprocess = true;
@@ -842,7 +842,7 @@ namespace DbCapAdmin
                 if (prog.bCancelled)
                     break;
             }
-            prog.Hide();
+            prog.Close();
 
             // refresh server data or it will try to re-process them
             RefreshData();
@@ -949,8 +949,8 @@ namespace DbCapAdmin
                         {
                             string strerrmessage = "";
                             bprocess = !ClientIf.TryGetDocumentChangeFlag(m_remoteClient, ndocid, adqeo.DBCState, adqeo.Reject, ref strerrmessage);
-                            Cursor = Cursors.Default;
                         }
+                        Cursor = Cursors.Default;
                     }
                     else
                         bprocess = true;
@@ -989,7 +989,7 @@ namespace DbCapAdmin
                 if (prog.bCancelled)
                     break;
             }
-            prog.Hide();
+            prog.Close();
 
             // refresh server data or it will try to re-process them
             RefreshData();

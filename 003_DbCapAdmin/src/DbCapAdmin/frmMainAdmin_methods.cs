@@ -457,12 +457,11 @@ namespace DbCapAdmin
                     CloseWCFConnection(m_wcfconnection);
                     LoadSessionNew();
                 }
-                // If the call throws, this line is skipped and the wait cursor is left on; the
-                // catch only reports the error.
                 WaitCursorEnabled(false);
             }
             catch (Exception ex)
             {
+                WaitCursorEnabled(false);
                 MessageBoxEx.ShowErrorMessage(MessageFactory.GetString("CANNOT_CONNECT_SERVER"), "DbLogin");
                 ZALBEREN.Infrastructure.Common.Exceptions.ExceptionHelper.ProcessException(ex, "Presentation");
             }

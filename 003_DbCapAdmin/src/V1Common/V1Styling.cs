@@ -18,9 +18,9 @@ namespace V1Common
         /// <param name="resourceName">This is the resourcename to apply it to the visualstyler</param>
         public static bool ApplyStyling(string resourceName, bool loadFavIcon)
         {
-            // Creates the Styles key under the current user if absent; the handle is replaced by
-            // the next lookup without being closed.
+            // Creates the Styles key under the current user if absent.
             RegistryKey myKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Styles");
+            myKey.Close();
             string stylePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
             stylePath = Path.Combine(stylePath, "ElviRa Shared\\Styles");
             string styleName = "Current";
